@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Dravidor.DrariRia.Game
+{
+  public class LevelStartScreen : MonoBehaviour
+  {
+  }
+}
