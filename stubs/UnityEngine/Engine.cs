@@ -189,7 +189,18 @@ namespace UnityEngine
                 while (_stack.Count > 0)
                 {
                     IEnumerator top = _stack.Peek();
-                    bool more = top.MoveNext();
+                    bool more = false;
+
+                    // As in the engine, an exception ends the coroutine and is logged; the game goes on.
+                    try
+                    {
+                        more = top.MoveNext();
+                    }
+                    catch (Exception exception)
+                    {
+                        Console.Error.WriteLine(exception);
+                        stopped = true;
+                    }
 
                     if (stopped)
                     {
