@@ -42,25 +42,26 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue)
         {
-            return Read().TryGetValue(key, out int value) ? value : defaultValue;
+            return Read(FilePath).TryGetValue(key, out int value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            Dictionary<string, int> prefs = Read();
+            string path = FilePath;
+            Dictionary<string, int> prefs = Read(path);
             prefs[key] = value;
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllLines(FilePath, prefs.Select(p => p.Key + "=" + p.Value));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllLines(path, prefs.Select(p => p.Key + "=" + p.Value));
         }
 
-        private static Dictionary<string, int> Read()
+        private static Dictionary<string, int> Read(string path)
         {
-            if (!File.Exists(FilePath))
+            if (!File.Exists(path))
             {
                 return new Dictionary<string, int>();
             }
 
-            return File.ReadAllLines(FilePath).Select(line => line.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]));
+            return File.ReadAllLines(path).Select(line => line.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]));
         }
     }
 

@@ -85,7 +85,7 @@ namespace UnityEngine
             }
         }
 
-        private static T[] Active<T>()
+        internal static T[] Active<T>()
         {
             return roots.ToArray().SelectMany(r => r.GetComponentsInChildren<T>(false)).ToArray();
         }

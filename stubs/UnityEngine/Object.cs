@@ -84,7 +84,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.roots.ToArray().SelectMany(r => r.GetComponentsInChildren<T>(false)).FirstOrDefault();
+            return Engine.Active<T>().FirstOrDefault();
         }
     }
 
