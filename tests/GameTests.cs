@@ -121,6 +121,30 @@ namespace Tests
             Assert.True(Shown("Cell1"));
         }
 
+        /// <summary>
+        /// A fair shuffle makes the first of the twelve figures one to remember in about a quarter
+        /// of the starts, and puts about one of the three in the grid's first row.
+        /// </summary>
+        [Fact]
+        public void EachStartShufflesTheFiguresAndTheGridFairly()
+        {
+            int firstKept = 0;
+            int inFirstRow = 0;
+            for (int seed = 1; seed <= 20; ++seed)
+            {
+                Program.Start(seed);
+                Program.Wait(4.1f);
+                Click("Play");
+                Program.Wait(3);
+                LevelBehaviour level = GameManager.Instance.Level.CurrentLevel;
+                firstKept += level.CorrectFigures.Elements.Count(f => f.Renderer.sprite.name == "Figure1");
+                inFirstRow += Cells(true).Count(f => f.transform.localPosition.y == level.Grid.Elements[0].transform.localPosition.y);
+            }
+
+            Assert.InRange(firstKept, 1, 10);
+            Assert.InRange(inFirstRow, 10, 30);
+        }
+
         [Fact]
         public void PicksFlyIntoTheLowestFreeBoxAndCountOnce()
         {

@@ -7,8 +7,8 @@ namespace Dravidor.DrariRia.Game
     private FigureBehaviour[] _figureGrid;
 
     /// <summary>
-    /// Filled lazily from the children, inactive ones included. SetupFigures sorts this same array
-    /// in place, so it holds the shuffled order afterwards.
+    /// Filled lazily from the children, inactive ones included. SetupFigures shuffles this same
+    /// array in place, so it holds the shuffled order afterwards.
     /// </summary>
     public FigureBehaviour[] Elements
     {

@@ -257,9 +257,8 @@ namespace Dravidor.DrariRia.Game
 
     private void SetupFigures(Sprite[] figures)
     {
-      // A random comparer does not give a fair shuffle, and the sort may throw if the comparer is
-      // inconsistent. The sprite array passed in is reordered in place.
-      Array.Sort<Sprite>(figures, (Sprite s1, Sprite s2) => UnityEngine.Random.Range(-1, 2));
+      // The sprite array passed in is reordered in place.
+      Shuffle<Sprite>(figures);
 
       // The sprite array needs at least as many entries as there are grid elements.
       int numCorrect = CorrectFigures.Elements.Length;
@@ -274,7 +273,7 @@ namespace Dravidor.DrariRia.Game
 
       // setup the grid
       int[] indices = Enumerable.Range(0, numTotal).ToArray();
-      Array.Sort<int>(indices, (int i1, int i2) => UnityEngine.Random.Range(-1, 2));
+      Shuffle<int>(indices);
       for (int i = 0; i < numTotal; ++i)
       {
         int index = indices[i];
@@ -285,12 +284,26 @@ namespace Dravidor.DrariRia.Game
       }
 
       // shuffle grid
-      Array.Sort<FigureBehaviour>(Grid.Elements, (FigureBehaviour f1, FigureBehaviour f2) => UnityEngine.Random.Range(-1, 2));
+      Shuffle<FigureBehaviour>(Grid.Elements);
 
       // setup ints
       GameManager.Instance.Score.CorrectAttemptsLeft = numCorrect;
       // The number of wrong picks allowed before the level fails.
       GameManager.Instance.Score.WrongAttemptsLeft = 3;
+    }
+
+    /// <summary>
+    /// Fisher-Yates: every order is equally likely.
+    /// </summary>
+    private static void Shuffle<T>(T[] items)
+    {
+      for (int i = items.Length - 1; i > 0; --i)
+      {
+        int j = UnityEngine.Random.Range(0, i + 1);
+        T item = items[i];
+        items[i] = items[j];
+        items[j] = item;
+      }
     }
 
     /// <summary>
