@@ -128,6 +128,12 @@ namespace Dravidor.DrariRia.Game
         return;
       }
 
+      // Ignored while every wrong slot is claimed by flights that have not yet failed the level.
+      if (!IsCorrect && System.Array.TrueForAll(GameManager.Instance.Level.CurrentLevel.WrongBoxes, (WrongBoxBehaviour b) => { return b.Used; }))
+      {
+        return;
+      }
+
       if (IsCorrect)
       {
         StartCoroutine(CorrectClickCoroutine());
