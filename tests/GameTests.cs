@@ -35,9 +35,9 @@ namespace Tests
             get { return GameManager.Instance.Score; }
         }
 
-        private static void Menu()
+        private static void Menu(int seed = 1)
         {
-            Program.Start(1);
+            Program.Start(seed);
             Program.Wait(4.1f);
         }
 
@@ -132,8 +132,7 @@ namespace Tests
             int inFirstRow = 0;
             for (int seed = 1; seed <= 20; ++seed)
             {
-                Program.Start(seed);
-                Program.Wait(4.1f);
+                Menu(seed);
                 Click("Play");
                 Program.Wait(3);
                 LevelBehaviour level = GameManager.Instance.Level.CurrentLevel;
