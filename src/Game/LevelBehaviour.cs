@@ -352,11 +352,11 @@ namespace Dravidor.DrariRia.Game
       {
         float t = moveTimer / moveDuration;
 
-        Vector3 startScreenPos = Vector3.Lerp(correctFiguresStartPosition, correctFiguresEndPosition, t);
+        Vector3 correctFiguresPos = Vector3.Lerp(correctFiguresStartPosition, correctFiguresEndPosition, t);
 
         Vector3 gridPos = Vector3.Lerp(gridStartPosition, gridEndPosition, t);
 
-        CorrectFigures.transform.localPosition = startScreenPos;
+        CorrectFigures.transform.localPosition = correctFiguresPos;
         Grid.transform.localPosition = gridPos;
 
         yield return null;
